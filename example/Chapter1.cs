@@ -51,7 +51,7 @@ public static class Chapter1
             Set(enemy, "deadSprite", Art("enemy dead"));
         }
 
-        Collider(new GameObject("Wall") { tag = "Wall" }, new Vector3(0, -4, 0), 1f, false);
+        Collider(new GameObject("Wall") { tag = "Wall" }, new Vector3(0, -4, 0), 2f, false);
 
         foreach (var position in new[] { new Vector3(0, 4, 0), new Vector3(8, 5, 0) })
         {
