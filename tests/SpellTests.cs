@@ -43,7 +43,7 @@ public class SpellTests : Scene
     public void CastsAtMostEveryHalfSecondAndWrapsTheDefaultOrderToHeal()
     {
         Load(advance: true);
-        Chapter1.Set(Find("Player").GetComponent<HotlinePlayerAdvance>(), "manaCost", 0f);
+        Chapter1.Set(Player, "manaCost", 0f);
         Press("F");
         Run(0.2f);
         Press("F");
@@ -63,7 +63,7 @@ public class SpellTests : Scene
     public void ShowsTheHintUntilTheFirstSpellKeyEvenWhenNoSpellCanBeCast()
     {
         Load(advance: true);
-        Chapter1.Set(Find("Player").GetComponent<HotlinePlayerAdvance>(), "manaCost", 1000f);
+        Chapter1.Set(Player, "manaCost", 1000f);
         Run(0.02f);
         Assert.True(Find("Hint Panel").activeSelf);
         Assert.Equal("Нажми F, чтобы использовать заклинание!", Find("Hint Text").GetComponent<Text>().text);

@@ -139,11 +139,14 @@ namespace UnityEngine
 
         static void Enter(Collider2D self, Collider2D other)
         {
-            foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                if (self.isTrigger || other.isTrigger) Send(behaviour, "OnTriggerEnter2D", other);
-                else Send(behaviour, "OnCollisionEnter2D", new Collision2D(other.gameObject));
-            }
+            if (self.isTrigger || other.isTrigger) SendToAll(self.gameObject, "OnTriggerEnter2D", other);
+            else SendToAll(self.gameObject, "OnCollisionEnter2D", new Collision2D(other.gameObject));
+        }
+
+        // Sends a message to every behaviour of the object that defines it.
+        internal static void SendToAll(GameObject obj, string message, params object[] args)
+        {
+            foreach (var behaviour in obj.components.OfType<MonoBehaviour>().ToList()) Send(behaviour, message, args);
         }
     }
 

@@ -73,11 +73,7 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.Objects.Find(o => o.activeSelf && o.CompareTag(tag));
 
-        public void SendMessage(string methodName)
-        {
-            foreach (var component in components.ToArray())
-                if (component is MonoBehaviour behaviour) Engine.Send(behaviour, methodName);
-        }
+        public void SendMessage(string methodName) => Engine.SendToAll(this, methodName);
     }
 
     public class Component : Object
