@@ -370,9 +370,7 @@ public class HotlinePlayerAdvance : MonoBehaviour
             Vector2 bulletDir = Quaternion.Euler(0, 0, angleOffset) * shootDir;
             
             GameObject bullet = Instantiate(bulletPrefab, shootPoint.position, Quaternion.identity);
-            Bullet b = bullet.GetComponent<Bullet>();
-            
-            b.Initialize(bulletDir);
+            bullet.GetComponent<Bullet>().Initialize(bulletDir);
         }
 
         StartCoroutine(ShootCooldown());
