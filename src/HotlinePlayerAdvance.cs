@@ -68,7 +68,7 @@ public class HotlinePlayerAdvance : MonoBehaviour
     [SerializeField] private Text hintText;
     [SerializeField] private string hintMessage = "Нажми F, чтобы использовать заклинание!";
     [SerializeField] private KeyCode spellKey = KeyCode.F;
-    private bool hintShown = false;
+    private bool hintHidden = false;
     private bool firstSpellUsed = false;
     
     public enum SpellType
@@ -113,9 +113,9 @@ public class HotlinePlayerAdvance : MonoBehaviour
         
         reloadTextUI.gameObject.SetActive(false);
         
-        // hintShown is always false when Start runs, so the hint appears whenever a panel is
+        // hintHidden is always false when Start runs, so the hint appears whenever a panel is
         // assigned.
-        if (hintPanel != null && !hintShown)
+        if (hintPanel != null && !hintHidden)
         {
             hintPanel.SetActive(true);
             if (hintText != null)
@@ -314,9 +314,9 @@ public class HotlinePlayerAdvance : MonoBehaviour
     
     private void HideHint()
     {
-        if (hintPanel != null && !hintShown)
+        if (hintPanel != null && !hintHidden)
         {
-            hintShown = true;
+            hintHidden = true;
             hintPanel.SetActive(false);
         }
     }
